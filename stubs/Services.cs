@@ -122,9 +122,14 @@ namespace Autodesk.Connectivity.WebServices
             return Library.Info;
         }
 
+        /// <summary>
+        /// Replaces the stored details but for the effective partition, which has a call of its own.
+        /// </summary>
         public void UpdateLibraryInfo(LibraryInfo info)
         {
-            Library.Info = info;
+            StoredLibrary lib = Library;
+            info.EffPartitionId = lib.Info.EffPartitionId;
+            lib.Info = info;
         }
 
         public void UpdateLibraryEffecPartitionId(string partitionId)

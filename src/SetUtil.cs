@@ -137,11 +137,11 @@ namespace RCServerProxies
             }
         }
 
-        public void UpdateDerivedFamilyLink(string libName, Guid FamilyId, long srcLibraryId, Guid srcRevisionId, bool active)
+        public void UpdateDerivedFamilyLink(string libName, Guid familyId, long srcLibraryId, Guid srcRevisionId, bool active)
         {
             try
             {
-                GetContentService(libName).UpdateDerivedFamilyLink_BumpRevision(FamilyId, srcLibraryId, srcRevisionId, active);
+                GetContentService(libName).UpdateDerivedFamilyLink_BumpRevision(familyId, srcLibraryId, srcRevisionId, active);
             }
             catch (Exception e)
             {

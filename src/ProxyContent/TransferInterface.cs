@@ -40,6 +40,6 @@ namespace ProxyContent.TransferInterface
         void AddCategories(string libName, Category[] categories, string domainName);
         void AddFamily(string libName, string lang, Guid familyId, Guid srcLibraryId, Guid srcFamilyId, Guid srcRevisionId, bool srcActive, FamilyAspect[] aspects, byte[][] aspectBlobs);
         void UpdateLibraryInfo(string libName, LibraryInfo info);
-        void UpdateDerivedFamilyLink(string libName, Guid FamilyId, long srcLibraryId, Guid srcRevisionId, bool active);
+        void UpdateDerivedFamilyLink(string libName, Guid familyId, long srcLibraryId, Guid srcRevisionId, bool active);
     }
 }
